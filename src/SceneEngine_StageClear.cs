@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// getInstance returns null until onStart has run for this scene.
+/// </summary>
+public class SceneEngine_StageClear : SceneEngine {
+
+    static SceneEngine_StageClear ss;
+
+    public void onClick() {
+        
+    }
+
+    public override void cleanUp()
+    {
+        base.cleanUp();
+
+    }
+
+    protected override void onStart() {
+        base.onStart();
+
+        ss = this;
+    }
+
+    public static SceneEngine_StageClear getInstance() {
+        return ss;
+    }
+}
