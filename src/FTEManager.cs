@@ -35,10 +35,13 @@ public class FTEManager : MonoBehaviour
 		}
 	}
 	
-	public void tryPlay()
+	/// <summary>
+	/// always shows the tutorial even after the first FTE_PLAY_TIMES plays, as the help button does.
+	/// </summary>
+	public void tryPlay(bool always = false)
 	{
 		m_curFTE = PlayerPrefs.GetInt(GameDataCenter.PLAYERPREFS_FTE,0);
-		if ( m_curFTE < FTE_PLAY_TIMES )
+		if ( always || m_curFTE < FTE_PLAY_TIMES )
 		{
 			Root.SetActive(true);
 			Textures[0].SetActive(true);

@@ -6,6 +6,7 @@ public class GameDataCenter
     public const bool DEMO_VERSION = false;
     // SET TRUE TO ENABLE IAP OR FALSE TO DISABLE
     public const bool ENABLE_IAP = false;
+    public const bool ENABLE_VERIFY_LOCAL_RECEIPT_ON_IAP_INIT = true;
 
     public const string GAME_COPYRIGHT = "(C)2017 CALRONOR Games. All Rights Reserved.";
     public const string GAME_VERSION = "1.0.0";
@@ -55,6 +56,9 @@ public class GameDataCenter
     public static string PLAYERPREFS_METER = "meterindex";
     public static string PLAYERPREFS_FTE = "fte";
     public static string PLAYERPREFS_SPLASH = "splash";
+    public static string PLAYERPREFS_SUBSCRIPTION = "subscription";
+    public static string PLAYERPREFS_SUBSCRIPTION_EXPIRE_TIME = "subscriptionexpiretime";
+    public static string PLAYERPREFS_IAP_SHOWUP_TIMER = "iapshowuptimer";
 
     public static string ANALYTICS_EVENT_SET_METER = "setMeter";
     public static string ANALYTICS_EVENT_SET_BPM = "setBPM";

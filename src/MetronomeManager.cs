@@ -137,6 +137,7 @@ public class MetronomeManager : MonoBehaviour {
     private float m_lastTimeSetBPM;
     private bool firstValChagneIgnored = false;
     private float m_startPlayTime;
+    private float m_lastSavePlayTime;
 
     private static int DEFAULT_BPM = 30;
     private static int DEFAULT_METER = 2;
@@ -361,8 +362,23 @@ public class MetronomeManager : MonoBehaviour {
 		BPMNameSVRoot.transform.parent.gameObject.SetActive (enabled);
 	}
 
+    /// <summary>
+    /// While playing, adds the seconds since play started or since the last save to the statistics,
+    /// restarts that count and stores the statistics.
+    /// </summary>
+    public void trySaveTimeOnPlay() {
+        if (m_canPlay) {
+            DataStatisticsManager.getInstance().savePlayTime(Time.unscaledTime - m_lastSavePlayTime);
+            m_lastSavePlayTime = Time.unscaledTime;
+            DataStatisticsManager.getInstance().serialize();
+        }
+    }
+
     public void togglePlay() {
+        // The time played is saved before play stops, and counted from when play starts.
+        trySaveTimeOnPlay();
         m_canPlay = !m_canPlay;
+        m_lastSavePlayTime = Time.unscaledTime;
 
         if (Application.platform == RuntimePlatform.Android || (GameDataCenter.ENABLE_UMENG_IOS && Application.platform == RuntimePlatform.IPhonePlayer)) {
             if (m_canPlay) {

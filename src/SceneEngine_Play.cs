@@ -10,23 +10,23 @@ public class SceneEngine_Play : SceneEngine
     public void onLButtonClicked()
     {
 		Time.timeScale = 1.0f;
-		Global.getInstance ().setLoadingContext (this, GlobalDefines.Scene_Setting);
-		Application.LoadLevelAdditive (GlobalDefines.Scene_Loading);
+		Global.getInstance ().setLoadingContext (this, Global.SCENE_MAIN_MENU);
+		Application.LoadLevelAdditive (Global.SCENE_LOADING);
     }
 
     public void onRButtonClicked()
     {
 		// 粒子选择
-		Global.getInstance().setLoadingContext(this, GlobalDefines.Scene_ParticleSelect);
-		Application.LoadLevelAdditive(GlobalDefines.Scene_Loading);
+		Global.getInstance().setLoadingContext(this, Global.SCENE_LEVEL_SELECTION);
+		Application.LoadLevelAdditive(Global.SCENE_LOADING);
     }
 
 
 
     public void onQuitButtonClicked()
     {
-		Global.getInstance ().setLoadingContext (this, GlobalDefines.Scene_Setting);
-		Application.LoadLevelAdditive (GlobalDefines.Scene_Loading);
+		Global.getInstance ().setLoadingContext (this, Global.SCENE_MAIN_MENU);
+		Application.LoadLevelAdditive (Global.SCENE_LOADING);
     }
 
 	public void onPauseButtonClicked(){

@@ -141,6 +141,27 @@ public class Utils
         return res;
     }
 
+    /// <summary>
+    /// Whole seconds since the Unix epoch of a local time, as a string.
+    /// </summary>
+    public static string getTimeSpanFromLocal(System.DateTime time)
+    {
+        return new System.DateTimeOffset(time).ToUnixTimeSeconds().ToString();
+    }
+
+    public static System.DateTime getLocalDateTime(string timeSpan)
+    {
+        return System.DateTimeOffset.FromUnixTimeSeconds(System.Convert.ToInt64(timeSpan)).LocalDateTime;
+    }
+
+    /// <summary>
+    /// Today's local midnight: the statistics' day key, which holds no '-'.
+    /// </summary>
+    public static string getTodayTimeSpan()
+    {
+        return getTimeSpanFromLocal(System.DateTime.Today);
+    }
+
     public static string getApplicationDataSavePath()
     {
         // Resolved once per run; iOS and Android use the temporary cache, others persistent data.

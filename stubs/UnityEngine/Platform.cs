@@ -1,0 +1,203 @@
+// Stand-in for the Unity engine's services: Time, Input, Screen, Debug, Application, PlayerPrefs
+// and Resources. Engine.step feeds the clock and the input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float deltaTime, unscaledDeltaTime, time, unscaledTime;
+        public static float timeScale = 1f;
+    }
+
+    public enum KeyCode
+    {
+        None,
+        Escape,
+        F1
+    }
+
+    public static class Input
+    {
+        public static Vector3 mousePosition;
+
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.mouseDown; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.mouseUp; }
+        public static bool GetKeyUp(KeyCode key) { return Engine.keysUp.Contains(key); }
+
+        public static bool GetKeyDown(string name)
+        {
+            KeyCode key;
+            return Enum.TryParse(name, true, out key) && Engine.keysDown.Contains(key);
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width = 1080, height = 1920;
+        public static int sleepTimeout;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Engine.print(message == null ? "Null" : message.ToString());
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        LinuxPlayer,
+        OSXPlayer,
+        WindowsPlayer,
+        WindowsEditor,
+        IPhonePlayer,
+        Android
+    }
+
+    public enum SystemLanguage
+    {
+        Chinese,
+        ChineseSimplified,
+        ChineseTraditional,
+        English,
+        Unknown
+    }
+
+    public static class Application
+    {
+        internal static readonly RuntimePlatform machinePlatform = OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
+            : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+
+        public static RuntimePlatform platform = machinePlatform;
+
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                string n = CultureInfo.CurrentUICulture.Name;
+                if (n == "zh-CN" || n.StartsWith("zh-Hans")) return SystemLanguage.ChineseSimplified;
+                if (n == "zh-TW" || n.StartsWith("zh-Hant")) return SystemLanguage.ChineseTraditional;
+                string language = n.Split('-')[0];
+                return language == "zh" ? SystemLanguage.Chinese : language == "en" ? SystemLanguage.English : SystemLanguage.Unknown;
+            }
+        }
+
+        // There is no browser: the URL is printed.
+        public static void OpenURL(string url)
+        {
+            Engine.print("OpenURL " + url);
+        }
+
+        public static void Quit()
+        {
+            Engine.print("Quit");
+            Engine.quitRequested = true;
+        }
+
+        public static string persistentDataPath { get { return Engine.dataFolder; } }
+        public static string temporaryCachePath { get { return Path.Combine(Engine.dataFolder, "cache"); } }
+        public static string dataPath { get { return Path.Combine(Engine.dataFolder, "Assets"); } }
+
+        public static void LoadLevelAdditive(int index)
+        {
+            Engine.loadScene(index);
+        }
+
+        // Done on the next frame.
+        public static AsyncOperation LoadLevelAdditiveAsync(int index)
+        {
+            AsyncOperation op = new AsyncOperation();
+            Engine.loadSceneAsync(index, op);
+            return op;
+        }
+    }
+
+    // Kept in a file in persistentDataPath, so values last from one run to the next.
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> s_values;
+
+        static string file { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+
+        internal static void reset()
+        {
+            s_values = null;
+        }
+
+        static string get(string key, char type)
+        {
+            if (s_values == null)
+            {
+                s_values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+            }
+            string v;
+            return s_values.TryGetValue(key, out v) && v[0] == type ? v.Substring(2) : null;
+        }
+
+        static void set(string key, char type, string value)
+        {
+            get(key, type);
+            value = type + ":" + value;
+            string old;
+            if (s_values.TryGetValue(key, out old) && old == value) return;
+            s_values[key] = value;
+            File.WriteAllText(file, JsonSerializer.Serialize(s_values));
+        }
+
+        public static int GetInt(string key, int defaultValue)
+        {
+            string v = get(key, 'i');
+            return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
+        }
+
+        public static float GetFloat(string key, float defaultValue)
+        {
+            string v = get(key, 'f');
+            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
+        }
+
+        public static string GetString(string key, string defaultValue)
+        {
+            return get(key, 's') ?? defaultValue;
+        }
+
+        public static void SetInt(string key, int value) { set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
+        public static void SetFloat(string key, float value) { set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
+        public static void SetString(string key, string value) { set(key, 's', value); }
+    }
+
+    // Loads from the Resources folder beside the build output: .txt, .png and .prefab files.
+    public static class Resources
+    {
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static Object Load(string path, Type type)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+            Object o = null;
+            if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(file + ".txt"))
+            {
+                o = new TextAsset(File.ReadAllBytes(file + ".txt"));
+            }
+            else if (type.IsAssignableFrom(typeof(Texture2D)) && File.Exists(file + ".png"))
+            {
+                o = new Texture2D(File.ReadAllBytes(file + ".png"));
+            }
+            else if (type.IsAssignableFrom(typeof(GameObject)) && File.Exists(file + ".prefab"))
+            {
+                o = Engine.template(Path.GetFileName(path));
+            }
+            if (o != null) o.name = Path.GetFileName(path);
+            return o;
+        }
+    }
+}
