@@ -25,7 +25,11 @@ public class GameDataCenter
         IOS_APPSTORE,
     }
 
-    public const string API_URL = "http://203.0.113.10/metronome/";
+    /// <summary>
+    /// The version server's base address: METRONOME_API_URL when it is set, the product's server
+    /// otherwise.
+    /// </summary>
+    public static readonly string API_URL = System.Environment.GetEnvironmentVariable("METRONOME_API_URL") ?? "http://203.0.113.10/metronome/";
 
     public static string[] UPGRADE_URLS = new string[] {
         "https://sj.qq.com/myapp/",

@@ -57,7 +57,7 @@ public class SceneEngine_MainMenu : SceneEngine {
             var form = new WWWForm();
             form.AddField("userid", 0);
 
-            WWWMgr.getInstance().baseRequest("http://203.0.113.10/metronome/version.php", form, (response) => {
+            WWWMgr.getInstance().baseRequest(GameDataCenter.API_URL + "version.php", form, (response) => {
                 // The reply is '|'-separated with the version in the first field. Any mismatch
                 // shows the upgrade tip with the full reply. Request errors are ignored.
                 var parts = response.Split('|');

@@ -105,7 +105,7 @@ public class SceneEngine_Play : SceneEngine
         #region check version
         WWWForm form = new WWWForm();
         form.AddField("userid", 0);
-        WWWMgr.getInstance().baseRequest("http://203.0.113.10/metronome/version.php", form,
+        WWWMgr.getInstance().baseRequest(GameDataCenter.API_URL + "version.php", form,
             //success
             (response) =>
             {

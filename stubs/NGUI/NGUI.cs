@@ -165,22 +165,27 @@ public class UIGrid : MonoBehaviour
     }
 }
 
+// Remembers where it started when it is first moved or reset, which may come before it wakes.
 public class UIScrollView : MonoBehaviour
 {
     Vector3 m_start;
+    bool m_started;
 
-    void Awake()
+    void record()
     {
-        m_start = transform.localPosition;
+        if (!m_started) m_start = transform.localPosition;
+        m_started = true;
     }
 
     public void MoveRelative(Vector3 relative)
     {
+        record();
         transform.localPosition = transform.localPosition + relative;
     }
 
     public void ResetPosition()
     {
+        record();
         transform.localPosition = m_start;
     }
 }

@@ -1,0 +1,128 @@
+// The engine's part at run time: runs frames and turns a user's taps, drags and keys into the
+// input and messages that the engine would give the scripts.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Driver
+{
+    public const float FRAME = 1f / 60f;
+    public static Camera camera;
+    // Called after each frame; the program sets it to keep real time.
+    public static Action pace;
+    static HashSet<SceneEngine> s_engines = new HashSet<SceneEngine>();
+    static bool s_sceneChanged;
+
+    public static void start()
+    {
+        s_engines.Clear();
+        s_sceneChanged = false;
+        Scenes.register();
+        Engine.loadScene(0);
+    }
+
+    // One frame; the screen is printed on the frame after a scene came or went, once the new
+    // scene has started.
+    public static void frame()
+    {
+        Engine.step(FRAME);
+        if (s_sceneChanged) screen();
+        HashSet<SceneEngine> engines = new HashSet<SceneEngine>();
+        foreach (Component c in Engine.liveComponents())
+        {
+            if (c is SceneEngine && !(c is SceneEngine_Entry)) engines.Add((SceneEngine)c);
+        }
+        s_sceneChanged = !s_engines.IsSupersetOf(engines);
+        s_engines = engines;
+        if (pace != null) pace();
+    }
+
+    public static void wait(float seconds)
+    {
+        for (int i = (int)Math.Round(seconds / FRAME); i > 0 && !Engine.quitRequested; i--) frame();
+    }
+
+    // The active object of that name, or null.
+    public static GameObject find(string name)
+    {
+        foreach (Component c in Engine.liveComponents())
+        {
+            if (c is Transform && c.name == name) return c.gameObject;
+        }
+        return null;
+    }
+
+    static GameObject press(string name)
+    {
+        GameObject go = find(name);
+        if (go == null)
+        {
+            Engine.print("nothing named " + name + " on the screen");
+            return null;
+        }
+        Input.mousePosition = camera.WorldToScreenPoint(go.transform.position);
+        Engine.mouseDown = true;
+        frame();
+        return go;
+    }
+
+    public static void click(string name)
+    {
+        GameObject go = press(name);
+        if (go == null) return;
+        UICamera.lastHit = new RaycastHit { collider = go.GetComponent<Collider>(), point = go.transform.position };
+        Engine.mouseUp = true;
+        go.SendMessage("OnClick");
+        frame();
+    }
+
+    // Moves the scroll view that holds the object by dy over a few frames.
+    public static void drag(string name, float dy)
+    {
+        GameObject go = press(name);
+        if (go == null) return;
+        Transform t = go.transform;
+        while (t.GetComponent<UIScrollView>() == null) t = t.parent;
+        for (int i = 0; i < 5; i++)
+        {
+            t.GetComponent<UIScrollView>().MoveRelative(new Vector3(0, dy / 5, 0));
+            frame();
+        }
+        Engine.mouseUp = true;
+        frame();
+    }
+
+    public static void key(KeyCode key)
+    {
+        Engine.keysDown.Add(key);
+        frame();
+        Engine.keysUp.Add(key);
+        frame();
+    }
+
+    public static void select(string name, string value)
+    {
+        GameObject go = find(name);
+        UIPopupList list = go == null ? null : go.GetComponent<UIPopupList>();
+        if (list == null || !list.items.Contains(value))
+        {
+            Engine.print("no popup list " + name + " with " + value);
+            return;
+        }
+        list.value = value;
+        frame();
+    }
+
+    // What the screen shows: each active label's text and each active texture's name.
+    public static void screen()
+    {
+        Engine.print("screen:");
+        foreach (Component c in Engine.liveComponents())
+        {
+            UILabel l = c as UILabel;
+            UITexture t = c as UITexture;
+            if (l != null && l.text != "") Engine.print("  " + l.name + ": " + l.text.Replace("\n", " / "));
+            if (t != null && t.mainTexture) Engine.print("  " + t.name + ": [" + t.mainTexture.name + "]");
+        }
+    }
+}
