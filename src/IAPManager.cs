@@ -245,6 +245,12 @@ public class IAPManager : MonoBehaviour, IStoreListener
     {
         IAPIsReady = false;
         m_timer = PlayerPrefs.GetFloat(GameDataCenter.PLAYERPREFS_IAP_SHOWUP_TIMER, 0.0f);
+
+        // The store answers through this listener: OnInitialized or OnInitializeFailed.
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(PRODUCT_ID_SUBSCRIPTION_WEEKLY, ProductType.Subscription);
+        builder.AddProduct(PRODUCT_ID_SUBSCRIPTION_MONTHLY, ProductType.Subscription);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     public void Update()
