@@ -214,7 +214,8 @@ public static class Scenes
         buttons(rp.HUD_PLAY, hud, "PauseButton", "onPauseButtonClicked", "HelpButton", "onHelpButtonClicked",
             "LeftButton", "onLeftButtonClicked", "RightButton", "onRightButtonClicked", "QuitButton", "onQuitButtonClicked",
             "ReviveButton", "onWatchAdsToRevive");
-        rp.LABEL_PLAY_HOW_TO_PLAY = label("HowToPlay", hidden(obj("HowToPlayMask", rp.HUD_PLAY)));
+        rp.LABEL_PLAY_HOW_TO_PLAY = label("HowToPlay", rp.HUD_PLAY);
+        hidden(rp.LABEL_PLAY_HOW_TO_PLAY.gameObject);
         rp.LABEL_PLAY_HOW_TO_PLAY.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(hud, "onClickHowToPlayMask"));
 
         MetronomeManager mm = manager<MetronomeManager>("MetronomeManager");

@@ -13,6 +13,8 @@ public static class VersionServer
 {
     // The reply to each request; a test may change it.
     public static string Reply = "";
+    // Requests answered so far.
+    public static int Requests;
 
     public static HttpListener start(int port)
     {
@@ -43,6 +45,7 @@ public static class VersionServer
             context.Response.StatusCode = version ? 200 : 404;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
+            Interlocked.Increment(ref Requests);
             Console.WriteLine("version server: " + request.HttpMethod + " " + request.Url.AbsolutePath + " -> " + (version ? reply : "404"));
         }
     }
