@@ -16,7 +16,7 @@ public class SceneEngine_Play : SceneEngine
 
     public void onRButtonClicked()
     {
-		// 粒子选择
+		// Level selection
 		Global.getInstance().setLoadingContext(this, Global.SCENE_LEVEL_SELECTION);
 		Application.LoadLevelAdditive(Global.SCENE_LOADING);
     }
