@@ -12,6 +12,12 @@ public static class Program
 {
     public static void Main()
     {
+        // A run never posts to the product's own server: without a setting, the version check
+        // goes to the stand-in's default address on this machine.
+        if (Environment.GetEnvironmentVariable("METRONOME_API_URL") == null)
+        {
+            Environment.SetEnvironmentVariable("METRONOME_API_URL", "http://127.0.0.1:18765/metronome/");
+        }
         BlockingCollection<string> lines = new BlockingCollection<string>();
         new Thread(() =>
         {

@@ -219,7 +219,8 @@ namespace UnityEngine
                 c.m_onEnabled = on;
                 send(c, on ? "OnEnable" : "OnDisable");
             }
-            if (!go.activeInHierarchy)
+            // A deactivated or destroyed object's coroutines stop; a disabled component's go on.
+            if (!go.activeInHierarchy || c.m_destroyed)
             {
                 foreach (Routine r in s_routines)
                 {

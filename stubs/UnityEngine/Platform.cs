@@ -130,24 +130,32 @@ namespace UnityEngine
             s_values = null;
         }
 
+        // Each value is stored as its type's letter, ':' and its text.
+        static Dictionary<string, string> values
+        {
+            get
+            {
+                if (s_values == null)
+                {
+                    s_values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+                }
+                return s_values;
+            }
+        }
+
         static string get(string key, char type)
         {
-            if (s_values == null)
-            {
-                s_values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
-            }
             string v;
-            return s_values.TryGetValue(key, out v) && v[0] == type ? v.Substring(2) : null;
+            return values.TryGetValue(key, out v) && v[0] == type ? v.Substring(2) : null;
         }
 
         static void set(string key, char type, string value)
         {
-            get(key, type);
             value = type + ":" + value;
             string old;
-            if (s_values.TryGetValue(key, out old) && old == value) return;
-            s_values[key] = value;
-            File.WriteAllText(file, JsonSerializer.Serialize(s_values));
+            if (values.TryGetValue(key, out old) && old == value) return;
+            values[key] = value;
+            File.WriteAllText(file, JsonSerializer.Serialize(values));
         }
 
         public static int GetInt(string key, int defaultValue)
