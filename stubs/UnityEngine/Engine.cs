@@ -140,7 +140,7 @@ namespace UnityEngine
             {
                 if (!liveOnly || c.m_onEnabled) list.Add(c);
             }
-            foreach (Transform child in t.m_children.ToArray()) collect(child, list, liveOnly);
+            foreach (Transform child in t.m_children) collect(child, list, liveOnly);
         }
 
         public static void reset(string dataFolder)
