@@ -160,6 +160,8 @@ public class HUDListener : MonoBehaviour
 
     public void onConfirmButtonClick()
     {
+        ResidentPrefabs.getInstance().HUD_CONFIRM_DIALOG.SetActive(false);
+        ResidentPrefabs.getInstance().HUD_PAUSE_MENU.SetActive(false);
         SceneEngine_Play.getInstance().onLButtonClicked();
     }
 

@@ -59,6 +59,7 @@ public class SceneEngine_Play : SceneEngine
     public override void cleanUp()
     {
         base.cleanUp();
+        ResidentPrefabs.getInstance().HUD_PLAY.SetActive(false);
 
         GameDataCenter.getInstance().saveData();
     }

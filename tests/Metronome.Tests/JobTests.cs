@@ -118,6 +118,10 @@ public class JobTests : Harness
         Assert.Equal(1, Time.timeScale);
         Driver.wait(1.2f);
         Assert.True(shown("StartLabel"));
+        Assert.False(Resident.HUD_CONFIRM_DIALOG.activeSelf || Resident.HUD_PAUSE_MENU.activeSelf || Resident.HUD_PLAY.activeSelf);
+        Driver.wait(4.5f);
+        Assert.True(Resident.HUD_PLAY.activeSelf);
+        Assert.False(Resident.HUD_CONFIRM_DIALOG.activeSelf || Resident.HUD_PAUSE_MENU.activeSelf);
     }
 
     static void toLevelSelection()
