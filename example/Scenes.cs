@@ -326,11 +326,12 @@ public static class Scenes
         LocaleManager locale = manager<LocaleManager>("LocaleManager");
         HelpManager help = manager<HelpManager>("HelpManager");
         help.QRCode = placeholder("qr");
-        help.PromotionRoot = hidden(obj("Promotion", ui));
+        // The help panel is open on start, as the subscription page is; its OK closes it.
+        help.PromotionRoot = obj("Promotion", ui);
         texture("QRCode", help.PromotionRoot, help.QRCode);
         locale.HELP_BRIEF = label("HelpBrief", help.PromotionRoot);
         locale.HELP_SAVE_TO_ALBUM = label("HelpSaveQRLabel", help.PromotionRoot);
-        help.TermsRoot = hidden(obj("Terms", ui));
+        help.TermsRoot = obj("Terms", ui);
         buttons(help.PromotionRoot, help, "HelpCopy", "onClickCopy", "HelpSaveQR", "onClickQR", "HelpOk", "onClickOK");
         button("TutorialButton", ui, help, "onClickHelp");
 

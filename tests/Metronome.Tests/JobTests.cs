@@ -233,8 +233,6 @@ public class JobTests : Harness
     {
         Driver.start();
         Driver.wait(0.1f);
-        HelpManager.getInstance().PromotionRoot.SetActive(true);
-        HelpManager.getInstance().TermsRoot.SetActive(true);
         Driver.click("HelpCopy");
         Assert.Equal("Copied to the clipboard", text("ImmediateMessageText"));
         Driver.click("HelpSaveQR");
@@ -243,6 +241,7 @@ public class JobTests : Harness
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
         Driver.click("HelpOk");
         Assert.False(HelpManager.getInstance().PromotionRoot.activeSelf || HelpManager.getInstance().TermsRoot.activeSelf);
+        Assert.False(shown("HelpCopy"));
     }
 
     [Fact]
