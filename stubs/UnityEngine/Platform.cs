@@ -76,15 +76,23 @@ namespace UnityEngine
 
         public static RuntimePlatform platform = machinePlatform;
 
+        // The device's language: the locale environment, LC_ALL, else LC_MESSAGES, else LANG
+        // (such as zh_CN.UTF-8).
         public static SystemLanguage systemLanguage
         {
             get
             {
-                string n = CultureInfo.CurrentUICulture.Name;
-                if (n == "zh-CN" || n.StartsWith("zh-Hans")) return SystemLanguage.ChineseSimplified;
-                if (n == "zh-TW" || n.StartsWith("zh-Hant")) return SystemLanguage.ChineseTraditional;
-                string language = n.Split('-')[0];
-                return language == "zh" ? SystemLanguage.Chinese : language == "en" ? SystemLanguage.English : SystemLanguage.Unknown;
+                string n = "";
+                foreach (string name in new[] { "LC_ALL", "LC_MESSAGES", "LANG" })
+                {
+                    n = Environment.GetEnvironmentVariable(name) ?? "";
+                    if (n != "") break;
+                }
+                string[] parts = n.Split('.', '@')[0].Split('_');
+                string region = parts.Length > 1 ? parts[1] : "";
+                if (parts[0] != "zh") return parts[0] == "en" ? SystemLanguage.English : SystemLanguage.Unknown;
+                if (region == "CN" || region == "SG") return SystemLanguage.ChineseSimplified;
+                return region == "TW" || region == "HK" ? SystemLanguage.ChineseTraditional : SystemLanguage.Chinese;
             }
         }
 

@@ -12,7 +12,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts on an empty engine with a data folder of its own; the version check is pointed
-// at the version server's stand-in on 127.0.0.1, which answers the same version unless a test says.
+// at the version server's stand-in on 127.0.0.1, which answers the same version unless a test says,
+// and the language is English.
 public abstract class Harness : IDisposable
 {
     static readonly int s_port;
@@ -33,6 +34,8 @@ public abstract class Harness : IDisposable
     {
         Engine.reset(DataFolder);
         VersionServer.Reply = "1.0.0";
+        // English, whatever this machine's locale.
+        Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
     }
 
     public void Dispose()

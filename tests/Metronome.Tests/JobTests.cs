@@ -285,27 +285,19 @@ public class JobTests : Harness
     }
 
     [Fact]
-    public void ChineseCultureGivesChineseStringsAndFontOthersEnglish()
+    public void ChineseLocaleGivesChineseStringsAndFontOthersEnglish()
     {
-        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentUICulture;
-        try
-        {
-            System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("zh-CN");
-            Driver.start();
-            Driver.wait(0.1f);
-            Assert.Equal("点击开始", text("StartLabel"));
-            Assert.Same(Global.getInstance().FONT_CH, Global.getInstance().GLOBAL_FONT.dynamicFont);
+        Environment.SetEnvironmentVariable("LC_ALL", "zh_CN.UTF-8");
+        Driver.start();
+        Driver.wait(0.1f);
+        Assert.Equal("点击开始", text("StartLabel"));
+        Assert.Same(Global.getInstance().FONT_CH, Global.getInstance().GLOBAL_FONT.dynamicFont);
 
-            System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("zh-TW");
-            restart(DataFolder);
-            Driver.wait(0.1f);
-            Assert.Equal("Tap to start", text("StartLabel"));
-            Assert.Same(Global.getInstance().FONT_EN, Global.getInstance().GLOBAL_FONT.dynamicFont);
-        }
-        finally
-        {
-            System.Globalization.CultureInfo.CurrentUICulture = culture;
-        }
+        Environment.SetEnvironmentVariable("LC_ALL", "zh_TW.UTF-8");
+        restart(DataFolder);
+        Driver.wait(0.1f);
+        Assert.Equal("Tap to start", text("StartLabel"));
+        Assert.Same(Global.getInstance().FONT_EN, Global.getInstance().GLOBAL_FONT.dynamicFont);
     }
 
     [Fact]
