@@ -160,7 +160,7 @@ namespace UnityEngine
             PoolManager.Pools.Clear();
             s_dataFolder = dataFolder;
             PlayerPrefs.reset();
-            Application.platform = Application.machinePlatform;
+            Application.platform = Application.startPlatform;
             Screen.width = 1080;
             Screen.height = 1920;
         }

@@ -71,10 +71,14 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static readonly RuntimePlatform machinePlatform = OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
+        // The build's platform: METRONOME_PLATFORM (a RuntimePlatform name such as Android) when it
+        // is set, else the machine's own.
+        internal static readonly RuntimePlatform startPlatform = Environment.GetEnvironmentVariable("METRONOME_PLATFORM") != null
+            ? Enum.Parse<RuntimePlatform>(Environment.GetEnvironmentVariable("METRONOME_PLATFORM"), true)
+            : OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
             : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
-        public static RuntimePlatform platform = machinePlatform;
+        public static RuntimePlatform platform = startPlatform;
 
         // The device's language: the locale environment, LC_ALL, else LC_MESSAGES, else LANG
         // (such as zh_CN.UTF-8).
