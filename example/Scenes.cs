@@ -121,7 +121,7 @@ public static class Scenes
         HUDListener hud = manager<HUDListener>("HUDListener");
 
         rp.HUD_LOADING = hidden(obj("HUD_Loading", ui));
-        label("LoadingLabel", rp.HUD_LOADING, "Loading...");
+        label("LoadingLabel", rp.HUD_LOADING, "...");
 
         rp.HUD_LOGO = hidden(obj("HUD_Logo", ui));
         texture("Logo", rp.HUD_LOGO, placeholder("logo"));
