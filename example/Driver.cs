@@ -68,12 +68,14 @@ public static class Driver
 
     public static void click(string name)
     {
+        Dictionary<UILabel, string> before = labels();
         GameObject go = press(name);
         if (go == null) return;
         UICamera.lastHit = new RaycastHit { collider = go.GetComponent<Collider>(), point = go.transform.position };
         Engine.mouseUp = true;
         go.SendMessage("OnClick");
         frame();
+        shows(before);
     }
 
     // Moves the scroll view that holds the object by dy over a few frames.
@@ -94,10 +96,35 @@ public static class Driver
 
     public static void key(KeyCode key)
     {
+        Dictionary<UILabel, string> before = labels();
         Engine.keysDown.Add(key);
         frame();
         Engine.keysUp.Add(key);
         frame();
+        shows(before);
+    }
+
+    // The active labels with their text.
+    static Dictionary<UILabel, string> labels()
+    {
+        Dictionary<UILabel, string> shown = new Dictionary<UILabel, string>();
+        foreach (Component c in Engine.liveComponents())
+        {
+            if (c is UILabel && ((UILabel)c).text != "") shown[(UILabel)c] = ((UILabel)c).text;
+        }
+        return shown;
+    }
+
+    // Prints the labels that a tap or key brought up or changed (a notice, a prompt, a menu), unless
+    // a scene came or went and the whole screen is printed.
+    static void shows(Dictionary<UILabel, string> before)
+    {
+        if (s_sceneChanged) return;
+        foreach (KeyValuePair<UILabel, string> l in labels())
+        {
+            string text;
+            if (!before.TryGetValue(l.Key, out text) || text != l.Value) Engine.print("shows " + l.Key.name + ": " + l.Value.Replace("\n", " / "));
+        }
     }
 
     public static void select(string name, string value)
