@@ -49,7 +49,8 @@ public class BPMMarkerListItem : MonoBehaviour
         else
         {
             NumberValue = n;
-            Number.gameObject.SetActive(false);
+            Number.text = n.ToString();
+            Number.gameObject.SetActive(showNumber);
         }
     }
 

@@ -34,6 +34,9 @@ public class JobTests : Harness
     {
         toPlay();
         Assert.Equal("Grave", text("FocusName"));
+        // The ruler numbers 1 and each tenth tempo.
+        Assert.Equal(new[] { 1 }.Concat(Enumerable.Range(1, 23).Select(i => i * 10)).Select(i => i.ToString()),
+            Engine.liveComponents().OfType<UILabel>().Where(l => l.transform.parent.GetComponent<BPMMarkerListItem>() != null).Select(l => l.text));
         Driver.drag("BPMGrid", 11 * Scenes.RULER_CELL);
         Assert.Equal("41", text("BPMLabel"));
         Assert.Equal("Lento", text("FocusName"));
