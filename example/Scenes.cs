@@ -147,7 +147,7 @@ public static class Scenes
         label("PrivacyLink", rp.HUD_MAIN_MENU, "[url=https://example.com/privacy]Privacy[/url] and terms", -200, -900).gameObject.AddComponent<OpenUrlOnClick>();
 
         rp.HUD_CONFIRM_DIALOG = hidden(obj("HUD_ConfirmDialog", ui));
-        rp.LABEL_CONFIRM_TIP = label("ConfirmTip", rp.HUD_CONFIRM_DIALOG, "Leave the metronome?");
+        rp.LABEL_CONFIRM_TIP = label("ConfirmTip", rp.HUD_CONFIRM_DIALOG, "Are you sure?");
         buttons(rp.HUD_CONFIRM_DIALOG, hud, "ConfirmYes", "onConfirmButtonClick", "ConfirmNo", "onCancelButtonClick");
 
         rp.HUD_PAUSE_MENU = hidden(obj("HUD_PauseMenu", ui));

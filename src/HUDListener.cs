@@ -162,7 +162,17 @@ public class HUDListener : MonoBehaviour
     {
         ResidentPrefabs.getInstance().HUD_CONFIRM_DIALOG.SetActive(false);
         ResidentPrefabs.getInstance().HUD_PAUSE_MENU.SetActive(false);
-        SceneEngine_Play.getInstance().onLButtonClicked();
+        if (m_confirmType == ConfirmType.RESET_GAME)
+        {
+            // Reloads the metronome scene through the loading screen.
+            Time.timeScale = 1.0f;
+            Global.getInstance().setLoadingContext(SceneEngine_Play.getInstance(), Global.SCENE_PLAY);
+            Application.LoadLevelAdditive(Global.SCENE_LOADING);
+        }
+        else
+        {
+            SceneEngine_Play.getInstance().onLButtonClicked();
+        }
     }
 
     public void onCancelButtonClick()

@@ -17,6 +17,7 @@ public class SceneEngine_Play : SceneEngine
     public void onRButtonClicked()
     {
 		// Level selection
+		Time.timeScale = 1.0f;
 		Global.getInstance().setLoadingContext(this, Global.SCENE_LEVEL_SELECTION);
 		Application.LoadLevelAdditive(Global.SCENE_LOADING);
     }
@@ -25,6 +26,7 @@ public class SceneEngine_Play : SceneEngine
 
     public void onQuitButtonClicked()
     {
+		Time.timeScale = 1.0f;
 		Global.getInstance ().setLoadingContext (this, Global.SCENE_MAIN_MENU);
 		Application.LoadLevelAdditive (Global.SCENE_LOADING);
     }

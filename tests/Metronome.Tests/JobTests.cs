@@ -102,7 +102,7 @@ public class JobTests : Harness
     }
 
     [Fact]
-    public void PauseResumesOrConfirmsTheWayBackToTheMainMenu()
+    public void PauseResumesOrConfirmsAResetOrTheWayBackToTheMainMenu()
     {
         toPlay();
         Driver.click("PauseButton");
@@ -111,6 +111,13 @@ public class JobTests : Harness
         Driver.click("Resume");
         Assert.Equal(1, Time.timeScale);
         Assert.False(Resident.HUD_PAUSE_MENU.activeSelf);
+
+        Driver.click("PauseButton");
+        Driver.click("PauseReset");
+        Driver.click("ConfirmYes");
+        Driver.wait(1.2f);
+        Assert.False(shown("StartLabel"));
+        Assert.True(Resident.HUD_PLAY.activeSelf);
 
         Driver.click("PauseButton");
         Driver.click("PauseMainMenu");
@@ -125,6 +132,12 @@ public class JobTests : Harness
         Driver.wait(4.5f);
         Assert.True(Resident.HUD_PLAY.activeSelf);
         Assert.False(Resident.HUD_CONFIRM_DIALOG.activeSelf || Resident.HUD_PAUSE_MENU.activeSelf);
+
+        // Quit while paused leaves too.
+        Driver.click("PauseButton");
+        Driver.click("QuitButton");
+        Driver.wait(1.2f);
+        Assert.True(shown("StartLabel"));
     }
 
     static void toLevelSelection()
