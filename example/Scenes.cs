@@ -196,7 +196,6 @@ public static class Scenes
         button("CloseMoreGames", more.MoreGamesRoot, more, "closeMoreGames");
         more.MoreGamesSV = obj("MoreGamesSV", more.MoreGamesRoot).AddComponent<UIScrollView>();
         more.MoreGamesGrid = obj("MoreGamesGrid", more.MoreGamesSV.gameObject).AddComponent<UIGrid>();
-        more.MoreGamesGrid.gameObject.AddComponent<UIScrollView>();
         more.Textures = new List<Texture> { placeholder("more_game1"), placeholder("more_game2") };
         more.IOSUrls = new List<string> { "https://example.com/appstore/game1", "https://example.com/appstore/game2" };
         more.AndroidUrls = new List<string> { "https://example.com/android/game1", "https://example.com/android/game2" };

@@ -63,7 +63,7 @@ public class MoreGamesManager : MonoBehaviour {
 		MoreGamesGrid.Reposition();
 
 		// Scrolls back to the top after the rebuild so a reopen does not keep the old offset.
-		MoreGamesGrid.gameObject.GetComponent<UIScrollView>().ResetPosition();
+		MoreGamesSV.ResetPosition();
 	}
 
 	void Awake()

@@ -116,8 +116,11 @@ public class RuleTests : Harness
         Driver.click("RightButton");
         Driver.wait(1.3f);
         Driver.click("MoreGamesButton");
+        Driver.drag("Desc", 100);
         Driver.click("CloseMoreGames");
         Driver.click("MoreGamesButton");
+        // Reopened at the top of the list.
+        Assert.Equal(0, MoreGamesManager.getInstance().MoreGamesSV.transform.localPosition.y);
         Assert.False(shown("LevelSelectionSV"));
         Assert.Equal(2, MoreGamesManager.getInstance().MoreGamesGrid.transform.childCount);
         Assert.Equal("A puzzle game for short breaks.", text("Desc"));
