@@ -135,7 +135,7 @@ public class Utils
         string res = "";
         foreach (var v in data)
         {
-            res += System.Convert.ToString(v, 16);
+            res += v.ToString("x2");
         }
 
         return res;

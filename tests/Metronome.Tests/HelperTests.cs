@@ -18,8 +18,7 @@ public class HelperTests : Harness
         Assert.Equal("0s", Utils.getTimeFormat(0, 2));
         Assert.True(Utils.hasOnlyLDU("Tempo_120"));
         Assert.False(Utils.hasOnlyLDU("4/4"));
-        // Each byte in hex without its leading zero.
-        Assert.Equal("90150983cd24fb0d6963f7d28e17f72", Utils.getMD5("abc"));
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Utils.getMD5("abc"));
         List<int> items = Enumerable.Range(1, 20).ToList();
         Utils.shuffle(ref items);
         Assert.Equal(Enumerable.Range(1, 20), items.OrderBy(i => i));
