@@ -39,11 +39,11 @@ public class Utils
 
     public static void shuffle<T>(T[] l)
     {
-        // Swaps each slot with a random slot anywhere in the array, in place; an empty array is
-        // left as is.
+        // Swaps each slot with a random slot at or after it, in place, so every order is equally
+        // likely; an empty array is left as is.
         for (int i = 0; i < l.Length; ++i)
         {
-            int rNext = UnityEngine.Random.Range(0, l.Length);
+            int rNext = UnityEngine.Random.Range(i, l.Length);
             T tmp = l[i];
             l[i] = l[rNext];
             l[rNext] = tmp;
