@@ -59,7 +59,7 @@ public class AudioPlayer : MonoBehaviour
 	public void enableBGM()
 	{
 		m_bgmEnabled = true;
-		if ( m_lastBGM != -1 )
+		if ( m_lastBGM != -1 && BGMSource != null )
 		{
 			BGMSource.clip = BGMClips[m_lastBGM];
 			BGMSource.volume = BGMVolumes[m_lastBGM];
@@ -101,10 +101,10 @@ public class AudioPlayer : MonoBehaviour
                 {
                     return;
                 }
+                BGMSource.clip = BGMClips[m_lastBGM];
+                BGMSource.volume = BGMVolumes[m_lastBGM];
+                BGMSource.Play();
             }
-            BGMSource.clip = BGMClips[m_lastBGM];
-            BGMSource.volume = BGMVolumes[m_lastBGM];
-            BGMSource.Play();
         }
 	}
 	
