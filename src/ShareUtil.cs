@@ -8,7 +8,14 @@ public class ShareUtil
 
     public static void copyTextToClipboard(string str)
     {
-        copy_text_android(str);
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            copy_text_android(str);
+        }
+        else
+        {
+            copy_text_ios(str);
+        }
         PromptDialogManager.getInstance().openImmediateMessageDialog(Locale.getString("PROMOTE_PAGE_COPY_TO_CLIPBOARD"));
     }
 
@@ -45,6 +52,7 @@ public class ShareUtil
 
     static void copy_text_ios(string str)
     {
+        GUIUtility.systemCopyBuffer = str;
     }
 
     static void refresh_album()

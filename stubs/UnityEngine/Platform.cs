@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's services: Time, Input, Screen, Debug, Application, PlayerPrefs
-// and Resources. Engine.step feeds the clock and the input.
+// Stand-in for the Unity engine's services: Time, Input, Screen, Debug, Application, the clipboard
+// (GUIUtility), PlayerPrefs and Resources. Engine.step feeds the clock and the input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -127,6 +127,15 @@ namespace UnityEngine
             AsyncOperation op = new AsyncOperation();
             Engine.loadSceneAsync(index, op);
             return op;
+        }
+    }
+
+    // There is no system clipboard: the copied text is printed.
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer
+        {
+            set { Engine.print("Clipboard " + value); }
         }
     }
 

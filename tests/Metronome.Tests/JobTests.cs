@@ -250,6 +250,7 @@ public class JobTests : Harness
         Driver.start();
         Driver.wait(0.1f);
         Driver.click("HelpCopy");
+        Assert.Equal(1, printed("Clipboard Metronome"));
         Assert.Equal("Copied to the clipboard", text("ImmediateMessageText"));
         Driver.click("HelpSaveQR");
         Assert.Equal("QR code saved", text("ImmediateMessageText"));
