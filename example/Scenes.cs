@@ -257,6 +257,7 @@ public static class Scenes
         mm.BPMNameSVGrid = obj("BPMNameGrid", mm.BPMNameSVRoot).AddComponent<UIGrid>();
         mm.BPMNameSVGrid.arrangement = UIGrid.Arrangement.Vertical;
         mm.BPMNameSVGrid.cellHeight = NAME_CELL;
+        mm.BPMNameSVGrid.gameObject.AddComponent<UIScrollView>();
         GameObject name = Engine.template("BPMNameListItem");
         BPMNameListItem nameItem = name.AddComponent<BPMNameListItem>();
         nameItem.Name = label("Name", name);

@@ -34,6 +34,7 @@ public class LookAt
 	public void init(Transform observer, Vector3 target, float directionTweenFactor, bool correctDirectionImmediately)
 	{
 		m_observer = observer;
+		m_target = null;
 		m_target2 = target;
 		m_directionTweenFactor = directionTweenFactor;
 		m_correctDirectionImmediately = correctDirectionImmediately;
@@ -67,8 +68,7 @@ public class LookAt
 	
 	public void update()
 	{
-		// A Transform target wins. The Vector3 init does not clear m_target, so a Transform target
-		// set earlier still takes precedence over the Vector3.
+		// A Transform target wins; the Vector3 init clears it, so the latest init decides.
 		Vector3 toTargetDir = ( (m_target != null? m_target.position : m_target2) - m_observer.position);
 		
 		if (m_correctDirectionImmediately)

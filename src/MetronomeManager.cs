@@ -352,7 +352,7 @@ public class MetronomeManager : MonoBehaviour {
             m_names.Add(go);
 		}
 		BPMNameSVGrid.Reposition ();
-		BPMSVGrid.gameObject.GetComponent<UIScrollView>().ResetPosition();
+		BPMNameSVGrid.gameObject.GetComponent<UIScrollView>().ResetPosition();
 	}
 
 	public void enableBPMSettings(bool enabled) {

@@ -29,15 +29,15 @@ public class TakeScreenshot : MonoBehaviour
             // On other platforms imagePath is left unchanged before the filename is appended.
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)//for mobiles
             {
-                imagePath = Application.persistentDataPath;
+                imagePath = Application.persistentDataPath + "/";
             }
             else if (Application.platform == RuntimePlatform.WindowsPlayer)//for windows
             {
-                imagePath = Application.dataPath;
+                imagePath = Application.dataPath + "/";
             }
             else if (Application.platform == RuntimePlatform.WindowsEditor)//for the editor
             {
-                imagePath = Application.dataPath;
+                imagePath = Application.dataPath + "/";
                 // The editor path drops the Assets folder to point at the project root.
                 imagePath = imagePath.Replace("/Assets", "");//remove Assets folder
             }
