@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class SceneEngine_LevelSelection : SceneEngine {
-	static SceneEngine_LevelSelection ss;
+	static SceneEngine_LevelSelection s_singleton;
 	private GameObject m_levelSelObj;
 
 	public void onLevelStartClick(int level) {
@@ -16,7 +16,7 @@ public class SceneEngine_LevelSelection : SceneEngine {
 
 	protected override void onStart() {
 		base.onStart ();
-		ss = this;
+		s_singleton = this;
 		ResidentPrefabs.getInstance().HUD_LEVEL_SELECTION.SetActive(true);
 
         ResidentPrefabs.getInstance().LEVEL_SELECT_LABEL_MORE_GAMES.text = Locale.getString("MORE_GAMES");
@@ -61,6 +61,6 @@ public class SceneEngine_LevelSelection : SceneEngine {
 	}
 
 	public static SceneEngine_LevelSelection getInstance() {
-		return ss;
+		return s_singleton;
 	}
 }

@@ -9,7 +9,7 @@ public class SceneEngine_Logo : SceneEngine {
 	// Use this for initialization
 	protected override void onStart () {
 		base.onStart();
-		ss = this;
+		s_singleton = this;
 		ResidentPrefabs.getInstance().HUD_LOGO.SetActive(true);
 	}
 	
@@ -43,10 +43,10 @@ public class SceneEngine_Logo : SceneEngine {
 
 
 	public AudioSource LogoBGM;
-	private static SceneEngine_Logo ss;
+	private static SceneEngine_Logo s_singleton;
 	public static SceneEngine_Logo getInstance()
 	{
-		return ss;
+		return s_singleton;
 	}
 
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class SceneEngine_MainMenu : SceneEngine {
-	static SceneEngine_MainMenu ss;
+	static SceneEngine_MainMenu s_singleton;
 
 	protected override void onUpdate() {
 		base.onUpdate ();
@@ -32,7 +32,7 @@ public class SceneEngine_MainMenu : SceneEngine {
 
 	protected override void onStart () {
 		base.onStart ();
-		ss = this;
+		s_singleton = this;
 
         int index = 0;
         var splashTexture = SplashManager.getInstance().loadSplash(out index);
@@ -92,6 +92,6 @@ public class SceneEngine_MainMenu : SceneEngine {
     }
 
 	public static SceneEngine_MainMenu getInstance() {
-		return ss;
+		return s_singleton;
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SceneEngine_StageClear : SceneEngine {
 
-    static SceneEngine_StageClear ss;
+    static SceneEngine_StageClear s_singleton;
 
     public void onClick() {
         
@@ -20,10 +20,10 @@ public class SceneEngine_StageClear : SceneEngine {
     protected override void onStart() {
         base.onStart();
 
-        ss = this;
+        s_singleton = this;
     }
 
     public static SceneEngine_StageClear getInstance() {
-        return ss;
+        return s_singleton;
     }
 }
