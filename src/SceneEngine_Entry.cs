@@ -1,19 +1,20 @@
 using UnityEngine;
 public class SceneEngine_Entry : SceneEngine {
 	void Awake() {
-        // -1 is Unity's never-sleep value, so the screen stays on.
-        Screen.sleepTimeout = -1;
+        // The screen stays on.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 
 	// Use this for initialization
 	void Start () {
 
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
-            // Mobile platforms load scene 3 additively; other platforms load scene 2.
-            Application.LoadLevelAdditive(3);
+            // Mobile platforms load the metronome scene additively; other platforms load the main
+            // menu.
+            Application.LoadLevelAdditive(Global.SCENE_PLAY);
         }
         else {
-		    Application.LoadLevelAdditive(2);
+		    Application.LoadLevelAdditive(Global.SCENE_MAIN_MENU);
         }
 	}
 }

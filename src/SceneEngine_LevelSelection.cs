@@ -8,10 +8,10 @@ public class SceneEngine_LevelSelection : SceneEngine {
 	public void onLevelStartClick(int level) {
 		// The level is stored on Global before the load so the next scene can read it.
 		Global.getInstance().Level = level;
-		// Records this scene and target 3, then additively loads scene 6. The back key uses the
-		// same pattern with target 2.
-		Global.getInstance().setLoadingContext(this, 3);
-		Application.LoadLevelAdditive(6);
+		// Records this scene and the metronome scene as the target, then additively loads the
+		// loading scene. The back key uses the same pattern with the main menu as the target.
+		Global.getInstance().setLoadingContext(this, Global.SCENE_PLAY);
+		Application.LoadLevelAdditive(Global.SCENE_LOADING);
 	}
 
 	protected override void onStart() {
@@ -45,8 +45,8 @@ public class SceneEngine_LevelSelection : SceneEngine {
                 MoreGamesManager.getInstance().closeMoreGames();
             }
             else {
-                Global.getInstance().setLoadingContext(this, 2);
-                Application.LoadLevelAdditive(6);   
+                Global.getInstance().setLoadingContext(this, Global.SCENE_MAIN_MENU);
+                Application.LoadLevelAdditive(Global.SCENE_LOADING);   
             }
 		}
 	}

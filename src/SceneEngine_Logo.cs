@@ -20,10 +20,10 @@ public class SceneEngine_Logo : SceneEngine {
 	
 	public void onLogoFinishImmediately()
 	{
-		// Tells the loading scene which scene to load next before the additive load of scene index
-		// 6.
-		Global.getInstance().setLoadingContext(this,2);
-		Application.LoadLevelAdditive(6);
+		// Tells the loading scene which scene to load next before the additive load of the loading
+		// scene.
+		Global.getInstance().setLoadingContext(this,Global.SCENE_MAIN_MENU);
+		Application.LoadLevelAdditive(Global.SCENE_LOADING);
 	}
 
 	protected IEnumerator WaitForSometime()

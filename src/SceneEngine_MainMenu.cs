@@ -41,8 +41,7 @@ public class SceneEngine_MainMenu : SceneEngine {
 		ResidentPrefabs.getInstance().HUD_MAIN_MENU.SetActive(true);
 		ResidentPrefabs.getInstance().HUD_MAIN_MENU_COPYRIGHT.text = Locale.getString ("COPYRIGHT_INFO");
 		ResidentPrefabs.getInstance().HUD_MAIN_MENU_VERSION.gameObject.SetActive(false);
-		// The version string must match the one compared against the server reply below.
-		ResidentPrefabs.getInstance().HUD_MAIN_MENU_VERSION.text = string.Format(Locale.getString ("GAME_VERSION"), "1.0.0");
+		ResidentPrefabs.getInstance().HUD_MAIN_MENU_VERSION.text = string.Format(Locale.getString ("GAME_VERSION"), GameDataCenter.GAME_VERSION);
 		ResidentPrefabs.getInstance().LABEL_MAIN_MENU_START.text = Locale.getString ("MAIN_MENU_START_GAME");
 
 		ResidentPrefabs.getInstance().HUD_MAIN_MENU_TEXT_BG.SetActive(false);
@@ -62,7 +61,7 @@ public class SceneEngine_MainMenu : SceneEngine {
                 // shows the upgrade tip with the full reply. Request errors are ignored.
                 var parts = response.Split('|');
 
-                if ("1.0.0" != parts[0]) {
+                if (GameDataCenter.GAME_VERSION != parts[0]) {
                     UpgradeManager.getInstance().onShowUpgradeTip(response);
                 }
 
@@ -78,8 +77,8 @@ public class SceneEngine_MainMenu : SceneEngine {
         // Moves on after 3 s whether or not the version request has finished.
         yield return new WaitForSeconds(3);
 
-		Global.getInstance().setLoadingContext(this, 3);
-		Application.LoadLevelAdditive(6);
+		Global.getInstance().setLoadingContext(this, Global.SCENE_PLAY);
+		Application.LoadLevelAdditive(Global.SCENE_LOADING);
     } 
 
     void Awake() {

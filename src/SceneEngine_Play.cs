@@ -113,7 +113,7 @@ public class SceneEngine_Play : SceneEngine
             (response) =>
             {
                 string[] strs = response.Split('|');
-                if ("1.0.0" != strs[0])
+                if (GameDataCenter.GAME_VERSION != strs[0])
                 {
                     UpgradeManager.getInstance().onShowUpgradeTip(response);
                 }

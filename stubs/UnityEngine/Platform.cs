@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's services: Time, Input, Screen, Debug, Application, the clipboard
-// (GUIUtility), PlayerPrefs and Resources. Engine.step feeds the clock and the input.
+// Stand-in for the Unity engine's services: Time, Input, Screen, SleepTimeout, Debug, Application,
+// the clipboard (GUIUtility), PlayerPrefs and Resources. Engine.step feeds the clock and the input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,6 +40,11 @@ namespace UnityEngine
     {
         public static int width = 1080, height = 1920;
         public static int sleepTimeout;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
     }
 
     public static class Debug
