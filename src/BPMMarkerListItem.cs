@@ -99,7 +99,7 @@ public class BPMMarkerListItem : MonoBehaviour
             m_texMarker.color = new Color(0.0f, 1.0f, 1.0f);
 
             MetronomeManager.getInstance().BPMValue = NumberValue;
-            PlayerPrefs.SetInt("bpm", NumberValue);
+            PlayerPrefs.SetInt(GameDataCenter.PLAYERPREFS_BPM, NumberValue);
 
             LastSelected = this;
         }

@@ -32,6 +32,6 @@ public class BPMNameListItem : MonoBehaviour
         // middle-layer or indicator offset is applied.
         float offset = MetronomeManager.getInstance().BPMNameSVGrid.transform.localPosition.y;
         float diff = Math.Abs(transform.localPosition.y + offset);
-        setFocus((diff < 20));
+        setFocus(diff < 20);
     }
 }

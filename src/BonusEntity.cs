@@ -48,8 +48,7 @@ public class BonusEntity : AIEntity {
 		m_ySpeed += Time.deltaTime * Y_ACCELERATION;
 		//左右摇摆
 		setVelocity(Vector3.left);
-		Vector3 np2 = getNextPos(m_xSpeed);
-		transform.position = np2;
+		transform.position = getNextPos(m_xSpeed);
 	}
 
     void Update()

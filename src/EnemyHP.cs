@@ -16,7 +16,7 @@ public class EnemyHP : MonoBehaviour {
 		Vector2 barDimension = BAR.dimensions;
 		// The fill width is proportional to the bar width after curHP is clamped to 0..maxHP. For
 		// example, 30 of 120 on a 200-wide bar gives 50.
-		fillDimension.x = (float)curHP * barDimension.x / (float)maxHP;
+		fillDimension.x = curHP * barDimension.x / maxHP;
 		FILL.dimensions = fillDimension;
 	}
 }

@@ -53,9 +53,6 @@ public class GameDataCenter
 
     private static GameDataCenter s_singleton;
 
-    /// <summary>
-    /// The marker list writes "bpm" as a literal, so that literal must stay equal to this key.
-    /// </summary>
     public static string PLAYERPREFS_BPM = "bpm";
     public static string PLAYERPREFS_METER = "meterindex";
     public static string PLAYERPREFS_FTE = "fte";

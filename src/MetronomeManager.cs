@@ -22,7 +22,7 @@ public class MetronomeManager : MonoBehaviour {
             BPMLabel.text = m_bpm.ToString();
             // Set bpm indicator.
             int nameIndex = getBPMNameIndex();
-            float yInd = (float)BPM_NAME_CELL_HEIGHT * (1.0f * nameIndex);
+            float yInd = BPM_NAME_CELL_HEIGHT * nameIndex;
             BPMNameSVGrid.transform.localPosition = new Vector3(-150, yInd, 0);
         }
 	}
@@ -343,12 +343,12 @@ public class MetronomeManager : MonoBehaviour {
 		m_names.Clear();
 		for (int j = 0; j < MAX_BPM_NAMES; j++) {
 			GameObject go = NGUITools.AddChild (BPMNameSVGrid.gameObject, BPMNameListItemPrefab.gameObject);
-			BPMNameListItem List = go.GetComponent<BPMNameListItem>();
-            List.setFocus(false);
+			BPMNameListItem item = go.GetComponent<BPMNameListItem>();
+            item.setFocus(false);
 			
 			// Locale keys are 1-based: BPM_NAME_1 to BPM_NAME_19.
 			string n = Locale.getString("BPM_NAME_" + (j + 1));
-			List.setName(n);
+			item.setName(n);
             m_names.Add(go);
 		}
 		BPMNameSVGrid.Reposition ();

@@ -22,9 +22,9 @@ public class Utils
         int nB = nHex % 256;
         int nR = nHex / (256 * 256);
         int nG = (nHex - nR * 256 * 256 - nB) / 256;
-        return new Color((float)(nR / 255.0f),
-            (float)(nG / 255.0f),
-            (float)(nB / 255.0f),
+        return new Color(nR / 255.0f,
+            nG / 255.0f,
+            nB / 255.0f,
             1.0f);
     }
 
@@ -113,7 +113,7 @@ public class Utils
         {
             // Letters and digits follow Unicode categories, so non-Latin letters pass; an empty
             // string returns true.
-            if (!char.IsLetter(item) && !char.IsDigit(item) && item != "_"[0])
+            if (!char.IsLetter(item) && !char.IsDigit(item) && item != '_')
             {
                 return false;
             }
