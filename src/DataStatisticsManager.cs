@@ -22,14 +22,7 @@ public class DataStatisticsManager : MonoBehaviour
 		string message = string.Empty;
 		for (int i = 0; i < m_dates.Count; i++)
 		{
-			message = string.Concat(new object[]
-			{
-				message,
-				Utils.getLocalDateTime(m_dates[i]).ToShortDateString(),
-				"-",
-				m_results[i],
-				"秒\n"
-			});
+			message = message + Utils.getLocalDateTime(m_dates[i]).ToShortDateString() + "-" + m_results[i] + "秒\n";
 		}
 		PromptDialogManager.getInstance().openAlert(message);
 	}
@@ -40,41 +33,41 @@ public class DataStatisticsManager : MonoBehaviour
 	/// </summary>
 	public void serialize()
 	{
-		string text = string.Empty;
+		string dates = string.Empty;
 		for (int i = 0; i < this.m_dates.Count; i++)
 		{
 			if (i > 0)
 			{
-				text = text + "-" + this.m_dates[i];
+				dates = dates + "-" + this.m_dates[i];
 			}
 			else
 			{
-				text += this.m_dates[i];
+				dates += this.m_dates[i];
 			}
 		}
-		string text2 = string.Empty;
+		string results = string.Empty;
 		for (int j = 0; j < this.m_results.Count; j++)
 		{
 			if (j > 0)
 			{
-				text2 = text2 + "-" + this.m_results[j];
+				results = results + "-" + this.m_results[j];
 			}
 			else
 			{
-				text2 += this.m_results[j];
+				results += this.m_results[j];
 			}
 		}
-		PlayerPrefs.SetString(DataStatisticsManager.PLAY_TIME_DATE, text);
-		PlayerPrefs.SetString(DataStatisticsManager.PLAY_TIME_RESULT, text2);
+		PlayerPrefs.SetString(PLAY_TIME_DATE, dates);
+		PlayerPrefs.SetString(PLAY_TIME_RESULT, results);
 	}
 
 	public void savePlayTime(float seconds)
 	{
-		string text = Utils.getTodayTimeSpan();
+		string today = Utils.getTodayTimeSpan();
 		int i = 0;
 		while (i < this.m_dates.Count)
 		{
-			if (this.m_dates[i] == text)
+			if (this.m_dates[i] == today)
 			{
 				// Fractional seconds are dropped on each call, so 2.9 adds 2.
 				this.m_results[i] += (int)seconds;
@@ -82,7 +75,7 @@ public class DataStatisticsManager : MonoBehaviour
 			}
 			i++;
 		}
-		this.m_dates.Add(text);
+		this.m_dates.Add(today);
 		this.m_results.Add((int)seconds);
 	}
 
@@ -98,50 +91,42 @@ public class DataStatisticsManager : MonoBehaviour
 	private void loadPlayTimeDate()
 	{
 		this.m_dates = new List<string>();
-		string @string = PlayerPrefs.GetString(DataStatisticsManager.PLAY_TIME_DATE, string.Empty);
+		string dates = PlayerPrefs.GetString(PLAY_TIME_DATE, string.Empty);
 		// Without this check, splitting "" would yield one empty day.
-		if (@string == string.Empty)
+		if (dates == string.Empty)
 		{
 			return;
 		}
-		string[] array = @string.Split(new char[]
-		{
-			'-'
-		});
+		string[] array = dates.Split('-');
 		for (int i = 0; i < array.Length; i++)
 		{
-			string item = array[i];
-			this.m_dates.Add(item);
+			this.m_dates.Add(array[i]);
 		}
 	}
 
 	private void loadPlayTimeResult()
 	{
 		this.m_results = new List<int>();
-		string @string = PlayerPrefs.GetString(DataStatisticsManager.PLAY_TIME_RESULT, string.Empty);
+		string results = PlayerPrefs.GetString(PLAY_TIME_RESULT, string.Empty);
 		// An empty item here would make Convert.ToInt32 throw.
-		if (@string == string.Empty)
+		if (results == string.Empty)
 		{
 			return;
 		}
-		string[] array = @string.Split(new char[]
-		{
-			'-'
-		});
+		string[] array = results.Split('-');
 		for (int i = 0; i < array.Length; i++)
 		{
-			string value = array[i];
-			this.m_results.Add(System.Convert.ToInt32(value));
+			this.m_results.Add(System.Convert.ToInt32(array[i]));
 		}
 	}
 
 	public static DataStatisticsManager getInstance()
 	{
-		return DataStatisticsManager.s_singleton;
+		return s_singleton;
 	}
 
 	private void Awake()
 	{
-		DataStatisticsManager.s_singleton = this;
+		s_singleton = this;
 	}
 }

@@ -13,7 +13,7 @@ public class HelpManager : MonoBehaviour
 	private void Awake()
 	{
 		// The most recently awakened instance is the one getInstance returns.
-		HelpManager.s_singleton = this;
+		s_singleton = this;
 	}
 
 	public void onClickHelp()
@@ -40,6 +40,6 @@ public class HelpManager : MonoBehaviour
 
 	public static HelpManager getInstance()
 	{
-		return HelpManager.s_singleton;
+		return s_singleton;
 	}
 }

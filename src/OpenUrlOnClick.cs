@@ -4,15 +4,15 @@ public class OpenUrlOnClick : MonoBehaviour
 {
 	private void OnClick()
 	{
-		UILabel component = base.GetComponent<UILabel>();
-		if (component != null)
+		UILabel label = GetComponent<UILabel>();
+		if (label != null)
 		{
 			// Looks up the link under the last NGUI hit point; empty means the tap missed every
 			// link.
-			string urlAtPosition = component.GetUrlAtPosition(UICamera.lastHit.point);
-			if (!string.IsNullOrEmpty(urlAtPosition))
+			string url = label.GetUrlAtPosition(UICamera.lastHit.point);
+			if (!string.IsNullOrEmpty(url))
 			{
-				Application.OpenURL(urlAtPosition);
+				Application.OpenURL(url);
 			}
 		}
 	}
