@@ -13,7 +13,7 @@ public class FadeIO
 	
 	Tweener m_tweener;
 	List<Renderer> m_targets = new List<Renderer>();
-	List<tk2dSpriteAnimator> m_targets2 = new List<tk2dSpriteAnimator>();
+	List<tk2dSpriteAnimator> m_spriteTargets = new List<tk2dSpriteAnimator>();
 	
 	public void init(float from, float to, float duration)
 	{
@@ -39,7 +39,7 @@ public class FadeIO
 	public void clearTargets()
 	{
 		m_targets.Clear();
-		m_targets2.Clear();
+		m_spriteTargets.Clear();
 	}
 	
 	public void addTarget( Renderer target )
@@ -49,7 +49,7 @@ public class FadeIO
 	
 	public void addTarget( tk2dSpriteAnimator target )
 	{
-		m_targets2.Add(target);
+		m_spriteTargets.Add(target);
 	}
 	
 	public void removeTarget( Renderer target )
@@ -80,12 +80,12 @@ public class FadeIO
 	
 	public void removeTarget( tk2dSpriteAnimator target )
 	{
-		for ( int i = 0 ; i < m_targets2.Count ; i++ )
+		for ( int i = 0 ; i < m_spriteTargets.Count ; i++ )
 		{
-			tk2dSpriteAnimator r = m_targets2[i];
+			tk2dSpriteAnimator r = m_spriteTargets[i];
 			if ( r == target )
 			{
-				m_targets2.RemoveAt(i);
+				m_spriteTargets.RemoveAt(i);
 				return;
 			}
 		}
@@ -103,9 +103,9 @@ public class FadeIO
 			r.material.SetColor("_ModulateColor",oldC);
 		}
 		
-		for ( int i = 0 ; i < m_targets2.Count ; i++ )
+		for ( int i = 0 ; i < m_spriteTargets.Count ; i++ )
 		{
-			tk2dSpriteAnimator r = m_targets2[i];
+			tk2dSpriteAnimator r = m_spriteTargets[i];
 			Color oldC = r.Sprite.color;
 			oldC.a = m_alpha;
 			r.Sprite.color = oldC;

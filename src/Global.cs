@@ -53,19 +53,18 @@ public class Global : MonoBehaviour {
 
         Locale.init();
             
-        var branch = "Android";
-        // The "Android" default is always overwritten. UPGRADE_CHANNEL must index within
-        // ANDROID_CHANNEL_NAMES, or this throws before analytics start.
-        branch = GameDataCenter.ANDROID_CHANNEL_NAMES[(int)GameDataCenter.UPGRADE_CHANNEL];
+        // UPGRADE_CHANNEL must index within ANDROID_CHANNEL_NAMES, or this throws before analytics
+        // start.
+        var channel = GameDataCenter.ANDROID_CHANNEL_NAMES[(int)GameDataCenter.UPGRADE_CHANNEL];
         // Analytics always start on Android, start on iOS only when ENABLE_UMENG_IOS is set, and
         // never start on other platforms.
         if (Application.platform == RuntimePlatform.Android)
         {
-            Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_ANDROID_APP_KEY", branch);
+            Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_ANDROID_APP_KEY", channel);
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer && GameDataCenter.ENABLE_UMENG_IOS)
         {
-            Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_IOS_APP_KEY", branch);
+            Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_IOS_APP_KEY", channel);
         }
 
     }

@@ -19,7 +19,7 @@ public class LookAt
 	Transform m_observer;
 	Transform m_target;
 	
-	Vector3 m_target2;
+	Vector3 m_targetPosition;
 	
 	public void init(Transform observer, Transform target, float directionTweenFactor, bool correctDirectionImmediately)
 	{
@@ -35,7 +35,7 @@ public class LookAt
 	{
 		m_observer = observer;
 		m_target = null;
-		m_target2 = target;
+		m_targetPosition = target;
 		m_directionTweenFactor = directionTweenFactor;
 		m_correctDirectionImmediately = correctDirectionImmediately;
 		
@@ -69,7 +69,7 @@ public class LookAt
 	public void update()
 	{
 		// A Transform target wins; the Vector3 init clears it, so the latest init decides.
-		Vector3 toTargetDir = ( (m_target != null? m_target.position : m_target2) - m_observer.position);
+		Vector3 toTargetDir = ( (m_target != null? m_target.position : m_targetPosition) - m_observer.position);
 		
 		if (m_correctDirectionImmediately)
 		{
