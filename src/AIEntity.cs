@@ -165,15 +165,15 @@ public class AIEntity : Actor
     {
         // Effects that have a PSRecycler2 are re-initialised. Otherwise a tk2d sprite animation is
         // played if one is present.
-        Transform wraper = spawn("Effect", explode, pos);
-        PSRecycler2 recycler = wraper.gameObject.GetComponent<PSRecycler2>();
+        Transform wrapper = spawn("Effect", explode, pos);
+        PSRecycler2 recycler = wrapper.gameObject.GetComponent<PSRecycler2>();
         if (recycler != null)
         {
             recycler.init();
         }
         else
         {
-	        tk2dSpriteAnimator sa = wraper.gameObject.GetComponent<tk2dSpriteAnimator>();
+	        tk2dSpriteAnimator sa = wrapper.gameObject.GetComponent<tk2dSpriteAnimator>();
 	        if (sa != null)
 	        {
 	            sa.Play();
@@ -182,18 +182,18 @@ public class AIEntity : Actor
 	
 	    // Applied after spawn has placed the effect at pos, so the offset is always along -z from
 	    // pos.
-	    wraper.position += Vector3.back * zOffset;
+	    wrapper.position += Vector3.back * zOffset;
 	
-	    ParticleSystem ps = wraper.gameObject.GetComponent<ParticleSystem>();
+	    ParticleSystem ps = wrapper.gameObject.GetComponent<ParticleSystem>();
 	    if (ps != null)
 	    {
 	        ps.Play();
 	    }
 	    else
 	    {
-	        for (int i = 0; i < wraper.childCount; i++)
+	        for (int i = 0; i < wrapper.childCount; i++)
 	        {
-	            Transform ct = wraper.GetChild(i);
+	            Transform ct = wrapper.GetChild(i);
 	            // When the root has no ParticleSystem, every direct child must carry one.
 	            ct.gameObject.GetComponent<ParticleSystem>().Play();
 	        }

@@ -135,7 +135,7 @@ public class MetronomeManager : MonoBehaviour {
 	private float m_sumTime;
 	private float m_timeThreshold;
     private float m_lastTimeSetBPM;
-    private bool firstValChagneIgnored = false;
+    private bool firstValueChangeIgnored = false;
     private float m_startPlayTime;
     private float m_lastSavePlayTime;
 
@@ -172,8 +172,8 @@ public class MetronomeManager : MonoBehaviour {
 
         // The first change is treated as a load: the saved meter is restored instead of the list
         // value. This path, unlike onMeterButtonClick, does not save the choice.
-        if (!firstValChagneIgnored) {
-            firstValChagneIgnored = true;
+        if (!firstValueChangeIgnored) {
+            firstValueChangeIgnored = true;
             onLoadMeter();
             return;
         }

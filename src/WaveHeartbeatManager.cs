@@ -18,7 +18,7 @@ public class WaveHeartbeatManager : MonoBehaviour {
     private static WaveHeartbeatManager s_singleton;
 
     //缩放时间影响因子
-    private static float ShrinkTimePropertion = 0.98f;
+    private static float ShrinkTimeProportion = 0.98f;
 
     private Vector3 EXPAND_SCALE_TO = new Vector3(1.1f, 1.1f, 1.1f);
     //缩放到这个大小
@@ -44,7 +44,7 @@ public class WaveHeartbeatManager : MonoBehaviour {
     public bool onUpdate(float triggerTimestamp, int strongCD, float deltaTime)
     {
         float startTime = 0f;
-        float halfTime = triggerTimestamp * ShrinkTimePropertion;
+        float halfTime = triggerTimestamp * ShrinkTimeProportion;
         float endTime = triggerTimestamp;
 
         float shrinkTime = halfTime - startTime;
